@@ -5,11 +5,8 @@ using System.Threading;
 using System.Reflection;
 using System.Runtime.Serialization;
 
-using Torrimex.Toolkit.UtilityServices;
 using Torrimex.Toolkit.LanguageTranslation;
-using Torrimex.Navsuite.Serialization;
 using Torrimex.Navsuite.Geo;
-using Torrimex.Navsuite.Common.Equipment;
 using Torrimex.Navsuite.Common.UnitConversion.Constants;
 
 using Torrimex.Navsuite.Data.GlobalData;

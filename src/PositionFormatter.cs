@@ -3,6 +3,7 @@ using Torrimex.Toolkit.LanguageTranslation;
 using Torrimex.Navsuite.Common.UnitConversion.Constants;
 using Torrimex.Navsuite.Geo;
 using Torrimex.Navsuite.Data.GlobalData;
+using Torrimex.Navsuite.EventMediator;
 using Torrimex.Navsuite.EventMediatorInterface;
 using Torrimex.Navsuite.EventMediatorPublishableEvents;
 using Torrimex.Navsuite.DataCaching;
@@ -24,6 +25,8 @@ namespace Torrimex.Navsuite.Common.UnitConversion
       : base(MeasurementType, PositionFmtUnits)
     {
       DefaultFormatString = "ns.Position.DegMins.-u";
+      Initialize();
+      EventMediatorFacade.Subscribe(this);
     }
 
 
