@@ -118,9 +118,7 @@ namespace Torrimex.Navsuite.Common.UnitConversion
       if (showUnits)
         return DistFmt(meters);
 
-      // With "-u" the output may carry no unit text, in which case neither check matches and the
-      // value is scaled as kilometres.
-      var fmtString = "{0:ns.DistanceLarge.-u[0.00]}";
+      var fmtString = "{0:ns.DistanceLarge.+u[0.00]}";
       var fmtStr = string.Format(Instance, fmtString, meters);
 
       double value = meters;

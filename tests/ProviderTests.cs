@@ -27,6 +27,13 @@ namespace Torrimex.Navsuite.Common.UnitConversion.Tests
     }
 
     [Fact]
+    public void DistFmtWithoutUnitsFindsTheSelectedLargeDistanceUnit()
+    {
+      WithDisplayFormat("DistanceLarge", "NauticalMiles", () =>
+        Assert.Equal(NauticalFormatProvider.DistFmt(150).Replace("+u", "-u"), NauticalFormatProvider.DistFmt(150, false)));
+    }
+
+    [Fact]
     public void GetUnitInfoConvertsBetweenInvariantAndCurrentUnits()
     {
       IUnitConversionInformation speed = Provider.GetUnitInfo("speed");
