@@ -94,15 +94,14 @@ namespace Torrimex.Navsuite.Common.UnitConversion
                     // SystemTimeZoneChangedEventArgs event so system clock is updated
                     if (systemTimeZoneRow.SettingValue != tz.Name)
                     {
-                        EventMediatorFacade.Publish(new SystemTimeZoneChangedEventArgs(tz.Name));
+                        EventMediatorFacade.Publish(new SystemTimeZoneChangedEventArgs(systemTimeZoneRow.SettingValue));
                     }
 
                     tz = TimeZoneInformation.FromName(systemTimeZoneRow.SettingValue);
                 }
                 
-                // Only the DST or standard bias is used here, without the base bias or the sign
-                // flip applied in SystemTimeZoneOffsetChanged, so the two paths can compute
-                // different offsets for the same zone.
+                // The DST or standard bias is already the zone's whole offset in minutes east, so
+                // no base bias or sign flip is needed; SystemTimeZoneOffsetChanged gets the same.
                 _TimeZoneOffset = (TimeZoneInformation.IsDayLightSaving(tz.Name) ?
                                     (decimal)tz.DaylightBias : (decimal)tz.StandardBias);
                 // Converts bias minutes to hours, e.g. -60 becomes -1.

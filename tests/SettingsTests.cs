@@ -18,6 +18,16 @@ namespace Torrimex.Navsuite.Common.UnitConversion.Tests
     }
 
     [Fact]
+    public void LocalTimesFollowTheSystemTimeZoneSetting()
+    {
+      WithSetting("SystemTimeZone", "Asia/Tokyo", () =>
+      {
+        Assert.Equal("07:30\n15/12/2026", F("{0:ns.TimeLocal.24L.-u}", Seconds));
+        Assert.Equal("15/12/2026", F("{0:ns.DateLocal.24D.-u}", Seconds));
+      });
+    }
+
+    [Fact]
     public void SystemEventsChangeWhatTimesRender()
     {
       try
