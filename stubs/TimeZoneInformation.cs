@@ -64,10 +64,11 @@ namespace Torrimex.Navsuite.Common
     public static TIME_ZONE_INFORMATION GetTimeZoneInfo(string name)
     {
       TimeZoneInformation zone = FromName(name);
+      int standard = zone.StandardBias;
       TIME_ZONE_INFORMATION info;
-      info.bias = -zone.StandardBias;
+      info.bias = -standard;
       info.standardBias = 0;
-      info.daylightBias = zone.StandardBias - zone.DaylightBias;
+      info.daylightBias = standard - zone.DaylightBias;
       return info;
     }
 
