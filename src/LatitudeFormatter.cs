@@ -14,8 +14,7 @@ namespace Torrimex.Navsuite.Common.UnitConversion
     internal class LatitudeFormatter : BaseFormatter
     {
         /// <summary>
-        /// No DegMinSec entry is listed, so that branch applies only if the base flags can carry
-        /// its unit ID.
+        /// No DegMinSec entry is listed; the Dec entry (ID 1) takes that branch.
         /// </summary>
         private static UnitDefinition[] LatitudeFmtUnits =
         {

@@ -37,8 +37,8 @@ namespace Torrimex.Navsuite.Common.UnitConversion
     {
       double lonInDec = Convert.ToDouble(arg);
 
-      // Despite the "Dec" unit name, this branch renders degrees and decimal minutes.
-      if ((flags.IsValid) && (flags.UnitID == 1))  //Dec
+      // Degrees and decimal minutes, as LatitudeFormatter renders its DegMins unit.
+      if ((flags.IsValid) && (flags.UnitID == 0))  //DegMins
       {
         // Values within 0.00001 degrees of ±180 or of 0 print fixed text without an east or west
         // suffix.
@@ -51,7 +51,7 @@ namespace Torrimex.Navsuite.Common.UnitConversion
         return string.Format(LT.NumberFmt, "{0}{1}", GetAngleDegMin(lonInDec), GetEastWestStringDeg(lonInDec));
       }
 
-      if ((flags.IsValid) && (flags.UnitID == 0)) //DegMins
+      if ((flags.IsValid) && (flags.UnitID == 1)) //Dec
       {
         // The wider 0.00003 tolerance is about 0.1 second, the resolution of this format.
         if (Math.Abs(Math.Abs(lonInDec) - 180) < 0.00003)

@@ -189,14 +189,19 @@ namespace Torrimex.Navsuite.Common.UnitConversion
     }
 
     /// <summary>
-    /// Reloads only when the system-wide format dataset is refreshed, but Initialize rebuilds
-    /// nothing once the formatter table exists.
+    /// Reloads only when the system-wide format dataset is refreshed; Initialize rebuilds nothing
+    /// once the formatter table exists, so the dataset and each default format are read again.
     /// </summary>
     [EventHandler(typeof(CachedDataSetRefreshedEventArgs))]
     private void Instance_CachedDataSetRefreshed(string dataSetName)
     {
       if (dataSetName == typeof(SystemWideFormatDataset).FullName)
+      {
         Initialize();
+        _SystemWideFormatDataset = DataCache.Instance.GetDataSet(typeof(SystemWideFormatDataset)) as SystemWideFormatDataset;
+        foreach (BaseFormatter formatter in _CustomFormatters.Values)
+          formatter.DefaultFormatString = SetupDefaultFormatString(formatter.MeasurementType);
+      }
     }
 
     #endregion //Constructors

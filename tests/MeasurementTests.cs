@@ -62,18 +62,18 @@ namespace Torrimex.Navsuite.Common.UnitConversion.Tests
     }
 
     [Theory]
-    [InlineData("{0:ns.Latitude}", 50.5, "50°30'00.0\"N")]
-    [InlineData("{0:ns.Latitude.Dec}", -50.5, "50°30.000'S")]
-    [InlineData("{0:ns.Latitude}", 0.0, "00°00'00.0\"")]
-    [InlineData("{0:ns.Latitude.Dec}", 0.000001, "00°00.000'")]
-    [InlineData("{0:ns.Latitude.Dec}", 10.99999999, "11°00.000'N")]
-    [InlineData("{0:ns.Latitude}", -10.99999, "11°00'00.0\"S")]
-    [InlineData("{0:ns.Longitude}", 180.0, "180°00'00.0\"")]
-    [InlineData("{0:ns.Longitude.Dec}", -180.0, "180°00.000'")]
-    [InlineData("{0:ns.Longitude}", 0.0, "000°00'00.0\"")]
-    [InlineData("{0:ns.Longitude.Dec}", -1.5, "001°30.000'W")]
-    [InlineData("{0:ns.Longitude.Dec}", 1.99999999, "002°00.000'E")]
-    [InlineData("{0:ns.Longitude}", 1.99999, "002°00'00.0\"E")]
+    [InlineData("{0:ns.Latitude.Dec}", 50.5, "50°30'00.0\"N")]
+    [InlineData("{0:ns.Latitude}", -50.5, "50°30.000'S")]
+    [InlineData("{0:ns.Latitude.Dec}", 0.0, "00°00'00.0\"")]
+    [InlineData("{0:ns.Latitude}", 0.000001, "00°00.000'")]
+    [InlineData("{0:ns.Latitude}", 10.99999999, "11°00.000'N")]
+    [InlineData("{0:ns.Latitude.Dec}", -10.99999, "11°00'00.0\"S")]
+    [InlineData("{0:ns.Longitude.Dec}", 180.0, "180°00'00.0\"")]
+    [InlineData("{0:ns.Longitude}", -180.0, "180°00.000'")]
+    [InlineData("{0:ns.Longitude.Dec}", 0.0, "000°00'00.0\"")]
+    [InlineData("{0:ns.Longitude}", -1.5, "001°30.000'W")]
+    [InlineData("{0:ns.Longitude}", 1.99999999, "002°00.000'E")]
+    [InlineData("{0:ns.Longitude.Dec}", 1.99999, "002°00'00.0\"E")]
     public void RendersLatitudeAndLongitude(string format, double degrees, string expected)
     {
       Assert.Equal(expected, F(format, degrees));
@@ -84,8 +84,8 @@ namespace Torrimex.Navsuite.Common.UnitConversion.Tests
     {
       var position = new Position(-33.9, 151.2);
 
-      Assert.Equal("33°54'00.0\"S 151°12'00.0\"E", F("{0:ns.Position}", position));
-      Assert.Equal("33°54.000'S 151°12.000'E", F("{0:ns.Position.Dec}", position));
+      Assert.Equal("33°54.000'S 151°12.000'E", F("{0:ns.Position}", position));
+      Assert.Equal("33°54'00.0\"S 151°12'00.0\"E", F("{0:ns.Position.Dec}", position));
     }
 
     [Theory]

@@ -1,8 +1,10 @@
 using System.Collections.Generic;
 using Torrimex.Navsuite.Common.UnitConversion;
 using Torrimex.Navsuite.Common.UnitConversion.Constants;
+using Torrimex.Navsuite.Data.GlobalData;
 using Torrimex.Navsuite.EventMediator;
 using Torrimex.Navsuite.EventMediatorInterface;
+using Torrimex.Navsuite.EventMediatorPublishableEvents;
 using Xunit;
 using static Torrimex.Navsuite.Common.UnitConversion.Tests.TestSupport;
 
@@ -88,6 +90,25 @@ namespace Torrimex.Navsuite.Common.UnitConversion.Tests
       EventMediatorFacade.Publish(new UnitFormatChangedEventArgs("Speed", DisplayFormatID("Depth", "Fathoms")));
 
       Assert.Equal("36.0 km/h", F("{0:ns.Speed}", 10.0));
+    }
+
+    [Fact]
+    public void RefreshedFormatDatasetSelectsItsDisplayFormats()
+    {
+      SystemWideFormatDataset.MeasurementFormatsRow speed = Formats.MeasurementFormats.FindByMeasurementType("Speed");
+      int selected = speed.SelectedDisplayFormatID;
+      try
+      {
+        speed.SelectedDisplayFormatID = DisplayFormatID("Speed", "Knots");
+        EventMediatorFacade.Publish(new CachedDataSetRefreshedEventArgs(typeof(SystemWideFormatDataset).FullName));
+
+        Assert.Equal("19.4 kn", F("{0:ns.Speed}", 10.0));
+      }
+      finally
+      {
+        speed.SelectedDisplayFormatID = selected;
+        EventMediatorFacade.Publish(new CachedDataSetRefreshedEventArgs(typeof(SystemWideFormatDataset).FullName));
+      }
     }
 
     [Fact]

@@ -96,13 +96,13 @@ namespace Torrimex.Navsuite.Common.UnitConversion.Constants
   }
 
   /// <summary>
-  /// Unit 0 renders degrees, minutes and seconds and unit 1 degrees and decimal minutes, as
-  /// LongitudeFormatter does.
+  /// Unit 0 (DegMins) renders degrees and decimal minutes and unit 1 (Dec) degrees, minutes and
+  /// seconds, as LongitudeFormatter does.
   /// </summary>
   public enum LatitudeFmtConsts
   {
-    UnitIDDegMinSec = 0,
-    UnitIDDegMins = 1
+    UnitIDDegMins = 0,
+    UnitIDDegMinSec = 1
   }
 
   public enum BearingMode
