@@ -9,13 +9,13 @@ namespace Torrimex.Navsuite.Common.UnitConversion
         /// Unit ID "Bool" differs from measurement type "Boolean"; the default string must use each
         /// in its own field.
         /// </summary>
-        static private UnitDefinition[] VolumeFmtUnits = new UnitDefinition[]
+        static private UnitDefinition[] BooleanFmtUnits = new UnitDefinition[]
         {
             new UnitDefinition("Bool", "bool", "bool", true),
         };
 
         public BooleanFormatter( string MeasurementType)
-            : base( MeasurementType, VolumeFmtUnits)
+            : base( MeasurementType, BooleanFmtUnits)
         {
             DefaultFormatString = "ns.Boolean.Bool.-u";
         }

@@ -12,14 +12,14 @@ namespace Torrimex.Navsuite.Common.UnitConversion
   [CustomFormatterAttribute("Pressure")]
   internal class PressureFormatter : BaseFormatter
   {
-    private static readonly UnitDefinition[] DistanceFmtUnits = new UnitDefinition[]{new UnitDefinition("Bar", " Bar", "B"),
+    private static readonly UnitDefinition[] PressureFmtUnits = new UnitDefinition[]{new UnitDefinition("Bar", " Bar", "B"),
                                                                                      new UnitDefinition("hPa"," hPa","hPa"),
                                                                                      new UnitDefinition("Psi", " PSI", "PSI"),
                                                                                      new UnitDefinition("Pascal", " Pa", "Pa",true)};
 
 
 #region Constructors
-    public PressureFormatter( string MeasurementType): base(MeasurementType, DistanceFmtUnits)
+    public PressureFormatter( string MeasurementType): base(MeasurementType, PressureFmtUnits)
     {
       DefaultFormatString = "ns.Pressure.Psi.+u[0.0]";
     }

@@ -8,13 +8,13 @@ namespace Torrimex.Navsuite.Common.UnitConversion
         /// <summary>
         /// One invariant unit with an empty display string, so showing units adds nothing.
         /// </summary>
-        static private UnitDefinition[] VolumeFmtUnits = new UnitDefinition[]
+        static private UnitDefinition[] ScalarFmtUnits = new UnitDefinition[]
         {
             new UnitDefinition("Scalar", "", "Scalar", true),
         };
 
         public ScalarFormatter( string MeasurementType)
-            : base( MeasurementType, VolumeFmtUnits)
+            : base( MeasurementType, ScalarFmtUnits)
         {
             // The bracketed "[0.00]" fixes two decimals for the default rendering.
             DefaultFormatString = "ns.Scalar.Scalar.-u[0.00]";
