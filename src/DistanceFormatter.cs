@@ -1,3 +1,5 @@
+using Torrimex.Navsuite.Common.UnitConversion.Constants;
+
 namespace Torrimex.Navsuite.Common.UnitConversion
 {
     [CustomFormatterAttribute("Depth")]
@@ -51,17 +53,17 @@ namespace Torrimex.Navsuite.Common.UnitConversion
                 {
                     // Invariant values are meters; each case multiplies by the target units per
                     // meter.
-                    case 0: value *= (double) Torrimex.Navsuite.Common.UnitConversion.Constants.Conversion.NauticalMilesPerMeter;
+                    case 0: value *= Conversion.NauticalMilesPerMeter;
                         break;
-                    case 1: value *= (double) Torrimex.Navsuite.Common.UnitConversion.Constants.Conversion.StatuteMilePerMeters;
+                    case 1: value *= Conversion.StatuteMilePerMeters;
                         break;
-                    case 2: value *= (double) Torrimex.Navsuite.Common.UnitConversion.Constants.Conversion.KmPerMeter;
+                    case 2: value *= Conversion.KmPerMeter;
                         break;
-                    case 4: value *= (double) Torrimex.Navsuite.Common.UnitConversion.Constants.Conversion.FeetPerMeter;
+                    case 4: value *= Conversion.FeetPerMeter;
                         break;
-                    case 5: value *= (double) Torrimex.Navsuite.Common.UnitConversion.Constants.Conversion.FathomsPerMeter;
+                    case 5: value *= Conversion.FathomsPerMeter;
                         break;
-                    case 6: value *= (double) Torrimex.Navsuite.Common.UnitConversion.Constants.Conversion.YardsPerMeter;
+                    case 6: value *= Conversion.YardsPerMeter;
                         break;
                 }
 
@@ -79,17 +81,17 @@ namespace Torrimex.Navsuite.Common.UnitConversion
             {
                 switch (conversion)
                 {
-                    case 0: value /= (double)Torrimex.Navsuite.Common.UnitConversion.Constants.Conversion.NauticalMilesPerMeter;
+                    case 0: value /= Conversion.NauticalMilesPerMeter;
                         break;
-                    case 1: value /= (double)Torrimex.Navsuite.Common.UnitConversion.Constants.Conversion.StatuteMilePerMeters;
+                    case 1: value /= Conversion.StatuteMilePerMeters;
                         break;
-                    case 2: value /= (double)Torrimex.Navsuite.Common.UnitConversion.Constants.Conversion.KmPerMeter;
+                    case 2: value /= Conversion.KmPerMeter;
                         break;
-                    case 4: value /= (double)Torrimex.Navsuite.Common.UnitConversion.Constants.Conversion.FeetPerMeter;
+                    case 4: value /= Conversion.FeetPerMeter;
                         break;
-                    case 5: value /= (double)Torrimex.Navsuite.Common.UnitConversion.Constants.Conversion.FathomsPerMeter;
+                    case 5: value /= Conversion.FathomsPerMeter;
                         break;
-                    case 6: value /= (double)Torrimex.Navsuite.Common.UnitConversion.Constants.Conversion.YardsPerMeter;
+                    case 6: value /= Conversion.YardsPerMeter;
                         break;
                 }
 

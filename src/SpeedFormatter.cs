@@ -38,9 +38,9 @@ namespace Torrimex.Navsuite.Common.UnitConversion
                     // The per-meter factor divided by hours-per-second converts m/s to the
                     // distance unit per hour. For km/h: 0.001 / (1/3600) = 3.6, so 10 m/s becomes
                     // 36 km/h.
-                    case 1: value *= (double) (Conversion.NauticalMilesPerMeter/ Conversion.HoursPerSecond); break;
-                    case 2: value *= (double) (Conversion.StatuteMilePerMeters/ Conversion.HoursPerSecond); break;
-                    case 3: value *= (double) (Conversion.KmPerMeter/ Conversion.HoursPerSecond); break;
+                    case 1: value *= Conversion.NauticalMilesPerMeter / Conversion.HoursPerSecond; break;
+                    case 2: value *= Conversion.StatuteMilePerMeters / Conversion.HoursPerSecond; break;
+                    case 3: value *= Conversion.KmPerMeter / Conversion.HoursPerSecond; break;
                 }
             }
             // Like distance, a parse failure returns 0.0 rather than null.
@@ -56,9 +56,9 @@ namespace Torrimex.Navsuite.Common.UnitConversion
                     case 0: break;
                     // This is the inverse of ConvertValue: dividing by the same factor returns
                     // m/s, so 36 km/h gives 10.
-                    case 1: value /= (double)(Conversion.NauticalMilesPerMeter / Conversion.HoursPerSecond); break;
-                    case 2: value /= (double)(Conversion.StatuteMilePerMeters / Conversion.HoursPerSecond); break;
-                    case 3: value /= (double)(Conversion.KmPerMeter / Conversion.HoursPerSecond); break;
+                    case 1: value /= Conversion.NauticalMilesPerMeter / Conversion.HoursPerSecond; break;
+                    case 2: value /= Conversion.StatuteMilePerMeters / Conversion.HoursPerSecond; break;
+                    case 3: value /= Conversion.KmPerMeter / Conversion.HoursPerSecond; break;
                 }
             }
             return value;

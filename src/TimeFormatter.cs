@@ -103,10 +103,10 @@ namespace Torrimex.Navsuite.Common.UnitConversion
                 // The DST or standard bias is already the zone's whole offset in minutes east, so
                 // no base bias or sign flip is needed; SystemTimeZoneOffsetChanged gets the same.
                 _TimeZoneOffset = (TimeZoneInformation.IsDayLightSaving(tz.Name) ?
-                                    (decimal)tz.DaylightBias : (decimal)tz.StandardBias);
+                                    tz.DaylightBias : tz.StandardBias);
                 // Converts bias minutes to hours, e.g. -60 becomes -1.
                 if (_TimeZoneOffset != 0)
-                    _TimeZoneOffset = _TimeZoneOffset / (decimal)60;
+                    _TimeZoneOffset = _TimeZoneOffset / 60;
 
                 // Set the string format for dates
                 NavsuiteGlobalSettings.GlobalSettingsRow dateFormatRow = _NavsuiteGlobalSettings.GlobalSettings.FindBySettingName("SystemDateFormat");
@@ -164,7 +164,7 @@ namespace Torrimex.Navsuite.Common.UnitConversion
             TIME_ZONE_INFORMATION timeZoneInfo = TimeZoneInformation.GetTimeZoneInfo(newTimeZone);
             // Total bias is base plus DST or standard bias in minutes west of UTC. Dividing by 60
             // and negating gives hours east, e.g. bias 300 + 0 gives -5.
-            _TimeZoneOffset = (decimal)timeZoneInfo.bias;
+            _TimeZoneOffset = timeZoneInfo.bias;
 
             if (TimeZoneInformation.IsDayLightSaving(newTimeZone))
                 _TimeZoneOffset += timeZoneInfo.daylightBias;
