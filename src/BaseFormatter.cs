@@ -350,8 +350,7 @@ namespace Torrimex.Navsuite.Common.UnitConversion
                 strArray = FormatString.Split(sep);
                 RawFormatString = null;
             }
-            FormatSection = new string[ strArray.Length];
-            strArray.CopyTo(FormatSection, 0);
+            FormatSection = strArray;
         }
 
         /// <summary>

@@ -46,7 +46,6 @@ namespace Torrimex.Navsuite.Common.UnitConversion
         {
 
             double degrees = Convert.ToDouble(arg);
-            string latitude;
 
             if (flags.IsValid && flags.UnitID == (int)LatitudeFmtConsts.UnitIDDegMins)
             {
@@ -65,11 +64,7 @@ namespace Torrimex.Navsuite.Common.UnitConversion
                 if (Math.Abs(degrees) < 0.00003)
                     return string.Format("00{0}00{1}00.0{2}", Conversion.DegreesSymbol, Conversion.MinutesSymbol, Conversion.SecondsSymbol);
                 else
-                {
-                    latitude = string.Format(LT.NumberFmt, "{0}{1}", GetAngleDegMinSec(degrees), GetNorthSouthString(degrees));
-                
-                    return latitude;
-                }
+                    return string.Format(LT.NumberFmt, "{0}{1}", GetAngleDegMinSec(degrees), GetNorthSouthString(degrees));
             }
 
             return base.RenderString(flags, arg);

@@ -341,8 +341,7 @@ namespace Torrimex.Navsuite.Common.UnitConversion
 
       if (baseFormatter != null)
       {
-        string defaultFormatString = SetupDefaultFormatString(DisplayFormatID);
-        baseFormatter.DefaultFormatString = defaultFormatString;
+        baseFormatter.DefaultFormatString = SetupDefaultFormatString(DisplayFormatID);
         measurementTypeChanged = baseFormatter.MeasurementType;
       }
 

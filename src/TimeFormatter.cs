@@ -211,13 +211,9 @@ namespace Torrimex.Navsuite.Common.UnitConversion
                     // is caught below.
                     long num_ticks = (Convert.ToInt64(value) * 10000000) + (Conversion.UTCTimeDatum).Ticks;
                     if (num_ticks > TICKSCEILING)
-                    {
-                        arg = null;
-                        return arg;
-                    }
+                        return null;
                     
-                    double val_dbl = value;
-                    DateTime timeUTC = Conversion.UTCTimeDatum.AddSeconds(val_dbl);   // UTC time
+                    DateTime timeUTC = Conversion.UTCTimeDatum.AddSeconds(value);   // UTC time
                     // The offset is rounded to whole seconds, e.g. 5.5 h gives 19800 s.
                     int timeZoneOffset = Convert.ToInt32(_TimeZoneOffset * 3600);     // 3600 = 60 min * 60 seconds
                     DateTime timeLocal = timeUTC.AddSeconds(timeZoneOffset);          // Local Time 
