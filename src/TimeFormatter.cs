@@ -209,13 +209,13 @@ namespace Torrimex.Navsuite.Common.UnitConversion
                     // The value is seconds since the UTC datum; checking ticks first returns null
                     // rather than throwing for oversized values. An overflow in the multiplication
                     // is caught below.
-                    long num_ticks = (Convert.ToInt64(value) * 10000000) + (Conversion.UTCTimeDatum).Ticks;
+                    long num_ticks = (Convert.ToInt64(value) * TimeSpan.TicksPerSecond) + Conversion.UTCTimeDatum.Ticks;
                     if (num_ticks > TICKSCEILING)
                         return null;
                     
                     DateTime timeUTC = Conversion.UTCTimeDatum.AddSeconds(value);   // UTC time
                     // The offset is rounded to whole seconds, e.g. 5.5 h gives 19800 s.
-                    int timeZoneOffset = Convert.ToInt32(_TimeZoneOffset * 3600);     // 3600 = 60 min * 60 seconds
+                    int timeZoneOffset = Convert.ToInt32(_TimeZoneOffset * TimeSpan.SecondsPerHour);
                     DateTime timeLocal = timeUTC.AddSeconds(timeZoneOffset);          // Local Time 
 
                     switch (conversion)
@@ -265,10 +265,10 @@ namespace Torrimex.Navsuite.Common.UnitConversion
             {
                 dt = (DateTime)arg;
                 // check to see if DateTime arg is Utc
-                // add the time zone offset (36000000000 ticks per hour) to convert from Utc to local
-                if ((dt.Kind == DateTimeKind.Utc) && (flags.UnitID < 3))
+                // add the time zone offset to convert from Utc to local for the local units
+                if ((dt.Kind == DateTimeKind.Utc) && (flags.UnitID < (int)TimeFmtConsts.UnitIDUTC24H))
                 {
-                    dt = new DateTime(dt.Ticks + Convert.ToInt64((36000000000 * _TimeZoneOffset)), DateTimeKind.Local);
+                    dt = new DateTime(dt.Ticks + Convert.ToInt64(TimeSpan.TicksPerHour * _TimeZoneOffset), DateTimeKind.Local);
                 }
             }
             else
