@@ -13,7 +13,7 @@ namespace Torrimex.Navsuite.Common.UnitConversion
   [CustomFormatterAttribute("Longitude")]
   internal class LongitudeFormatter : BaseFormatter
   {
-    // These MUST match the configuration data in DataSource.cs
+    // These MUST match the configuration data in GlobalData/SystemWideFormatDataset.xml
     static private UnitDefinition[] LongitudeFmtUnits = new UnitDefinition[]{new UnitDefinition("DegMins", "", "DegMins", true),
                                                           new UnitDefinition("Dec","","Dec")};
 

@@ -17,7 +17,7 @@ namespace Torrimex.Navsuite.Common.UnitConversion
   [CustomFormatterAttribute("Position")]
   internal class PositionFormatter : BaseFormatter
   {
-    // These MUST match the configuration data in DataSource.cs
+    // These MUST match the configuration data in GlobalData/SystemWideFormatDataset.xml
     static private UnitDefinition[] PositionFmtUnits = new UnitDefinition[]{new UnitDefinition("DegMins", "", "DegMins", true),
                                                                               new UnitDefinition("Dec", "", "Dec")};
 
